@@ -1,0 +1,15 @@
+namespace GarneTo.FileShredderGadget
+{
+    public enum DelFileState
+    {
+        Waiting,
+        Deleting,
+        Completed,
+        Cancel,
+
+        NotFound = 10,
+        AccessDenied,
+
+        Unknown = 0xff,
+    };
+}

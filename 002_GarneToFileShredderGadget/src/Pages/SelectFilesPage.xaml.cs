@@ -1,0 +1,22 @@
+using Windows.Foundation;
+
+using Windows.UI.Xaml;
+using Windows.UI.Xaml.Controls;
+
+using WeltezaCommon;
+
+namespace GarneTo.FileShredderGadget.Pages
+{
+    public sealed partial class SelectFilesPage : Page
+    {
+        public SelectFilesPage()
+        {
+            InitializeComponent();
+        }
+
+        private void SelectFilesPage_Loaded(object sender, RoutedEventArgs e)
+        {
+            dataContext.OnPageLoaded(sender, e);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace GarneTo.SecureStorageGadget.Pages
+{
+    class SecureFlashManagePageViewModel
+    {
+        public SecureFlashManagePageViewModel()
+        {
+        }
+    }
+}
