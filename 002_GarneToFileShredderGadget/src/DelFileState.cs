@@ -9,6 +9,7 @@ namespace GarneTo.FileShredderGadget
 
         NotFound = 10,
         AccessDenied,
+        Failed,
 
         Unknown = 0xff,
     };

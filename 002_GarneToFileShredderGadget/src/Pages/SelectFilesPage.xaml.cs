@@ -3,8 +3,6 @@ using Windows.Foundation;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 
-using WeltezaCommon;
-
 namespace GarneTo.FileShredderGadget.Pages
 {
     public sealed partial class SelectFilesPage : Page

@@ -1,9 +1,6 @@
 using GarneTo.Common;
-using GarneTo.Common.Logging;
 using GarneTo.Common.Patterns.Creational;
 using GarneTo.Common.Patterns.Mvvm;
-using GarneTo.Common.Utility;
-using GarneTo.SecureStorageGadget.Properties;
 using GarneTo.SecureStorageGadget.Service;
 using System;
 using System.Collections.ObjectModel;

@@ -1,6 +1,5 @@
 using GarneTo.Common;
 using GarneTo.Common.Patterns.Creational;
-using GarneTo.Common.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -2,7 +2,6 @@
  * Page whose markup creates the view model named dataContext; the restriction toggles bind to it,
  * and the Loaded handler hands control to it.
  */
-using WeltezaCommon;
 using GarneTo.SecurityGuardGadget.Controls;
 using System.CodeDom.Compiler;
 using System.Runtime.InteropServices.WindowsRuntime;
