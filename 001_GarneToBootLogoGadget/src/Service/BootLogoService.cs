@@ -23,10 +23,16 @@ namespace GarneTo.BootLogoGadget.Service
             _matrixNode = node;
         }
 
-        public async Task<bool> ExecuteChangeLogo()
+        public async Task<bool> ExecuteChangeLogo(string biosPath, string logoPath)
         {
             XmlDocument req = new XmlDocument();
             XmlElement root = req.CreateElement("ExecuteChangeLogo");
+            XmlElement bios = req.CreateElement("BIOS");
+            bios.InnerText = biosPath;
+            root.AppendChild(bios);
+            XmlElement logo = req.CreateElement("LOGO");
+            logo.InnerText = logoPath;
+            root.AppendChild(logo);
             req.LoadXml(await _matrixNode.Request(root.GetXml()));
             if (!ParseReply(req, root.NodeName)) return false;
             return true;

@@ -42,6 +42,24 @@ namespace GarneTo.SecureStorageGadget.Service
 
             return usbDirveList;
         }
+
+        /// <summary>
+        /// 在指定的USB设备上创建安全闪存
+        /// </summary>
+        public async Task<bool> CreateSecureFlash(string driveLetter)
+        {
+            // Request
+            var reqDoc = new XmlDocument();
+            XmlElement createElem = reqDoc.CreateElement("Create");
+            XmlElement driveLetterElem = reqDoc.CreateElement("L");
+            driveLetterElem.InnerText = driveLetter;
+            createElem.AppendChild(driveLetterElem);
+            string reply = await _matrixNode.Request(createElem.GetXml());
+            // Parse
+            reqDoc.LoadXml(reply);
+            return ParseReply(reqDoc, createElem.NodeName);
+        }
+
         private bool ParseReply(XmlDocument reply, string reqSubject)
         {
             if (reply.FirstChild == null)
