@@ -1,17 +1,21 @@
 /*
  * Holds the page state for choosing a firmware file and a bitmap logo, exposing each value as a
  * bindable property and each button action as a command. The commands built in the constructor
- * call the picker handlers, which run asynchronously. The firmware picker only records the chosen
- * path. The logo picker decodes the bitmap into a XAML image source and publishes it through
- * LogoImage so bound views redraw. Every setter raises its change notification, even when the new
- * value equals the old one.
+ * call the picker handlers, which run asynchronously. The firmware picker records the chosen path.
+ * The logo picker decodes the bitmap into a XAML image source, publishes it through LogoImage so
+ * bound views redraw, and records the logo's path. Once both are chosen, the logo can be changed,
+ * under the loading mask, and the result is shown. Every setter raises its change notification,
+ * even when the new value equals the old one.
  */
 using System;
 using System.IO;
 using System.Text;
 using System.Windows.Input;
+using GarneTo.BootLogoGadget.Service;
+using GarneTo.Common;
 using GarneTo.Common.Patterns.Behavioral;
 using GarneTo.Common.Patterns.Mvvm;
+using Windows.ApplicationModel.Resources;
 using Windows.Graphics.Imaging;
 using Windows.Storage;
 using Windows.Storage.Pickers;
@@ -148,6 +152,7 @@ namespace GarneTo.BootLogoGadget.Pages
             if (file != null)
             {
                 BiosPath = file.Path;
+                IsReadyToExecute = HasLogo;
             }
         }
 
@@ -188,6 +193,9 @@ namespace GarneTo.BootLogoGadget.Pages
                     await imageSource.SetBitmapAsync(softwareBitmap);
 
                     LogoImage = imageSource;
+                    LogoPath = file.Path;
+                    HasLogo = true;
+                    IsReadyToExecute = !string.IsNullOrEmpty(BiosPath);
                 }
                 finally
                 {
@@ -198,8 +206,22 @@ namespace GarneTo.BootLogoGadget.Pages
             }
         }
 
-        private void OnExecuteBtnClicked()
+        private async void OnExecuteBtnClicked()
         {
+            await AwarenessUiService.Instance.LoadingMaskShow();
+            bool result = await BootLogoService.Instance.ExecuteChangeLogo(BiosPath, LogoPath);
+            await AwarenessUiService.Instance.LoadingMaskHide();
+
+            var resources = ResourceLoader.GetForCurrentView("/BootLogoGadget/Resources");
+            string okBtn = ResourceLoader.GetForCurrentView("/WeltezaCommon/Resources").GetString("OkBtn/Content");
+            if (result)
+            {
+                await AwarenessUiService.Instance.ResultDialogShow(ResultType.Success, resources.GetString("ChangeLogoSuccessDialogContent"), okBtn);
+            }
+            else
+            {
+                await AwarenessUiService.Instance.ResultDialogShow(ResultType.Failure, resources.GetString("ChangeLogoFailDialogContent"), okBtn);
+            }
         }
         #endregion
     }

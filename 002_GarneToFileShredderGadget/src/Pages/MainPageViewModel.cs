@@ -120,6 +120,16 @@ namespace GarneTo.FileShredderGadget.Pages
         }
 
         /// <summary>
+        /// ごみ箱を空にするボタンが押下された時のメソッドです。
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        public async void OnCleanRecycleBinButtonClicked(object sender, RoutedEventArgs e)
+        {
+            await SingletonBase<FileShredderService>.Instance.StartCleanRecycleBin();
+        }
+
+        /// <summary>
         /// 削除状況が取得された時のメソッドです。
         /// </summary>
         /// <param name="sender"></param>

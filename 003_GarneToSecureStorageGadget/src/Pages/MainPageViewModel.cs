@@ -1,12 +1,14 @@
 using GarneTo.Common.Patterns.Mvvm;
+using GarneTo.SecureStorageGadget.Service;
 using System;
+using System.Threading.Tasks;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Media;
 
 namespace GarneTo.SecureStorageGadget.Pages
 {
-    class MainPageViewModel : BindableBase
+    class MainPageViewModel : ViewModelBase
     {
         private bool _isMasked = false;
         public bool IsMasked
@@ -44,18 +46,18 @@ namespace GarneTo.SecureStorageGadget.Pages
             }
         }
 
-        public void OnPageLoaded(object sender, RoutedEventArgs e)
+        public async void OnPageLoaded(object sender, RoutedEventArgs e)
         {
-            SubPageFrameType = typeof(SecureFlashPage);
+            SubPageFrameType = await GetSecureDrivePageType();
         }
 
-        public void OnSubPagePivotSelectionChanged(object sender, SelectionChangedEventArgs e)
+        public async void OnSubPagePivotSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             Pivot pivot = sender as Pivot;
             switch (pivot.SelectedIndex)
             {
                 case 0:
-                    SubPageFrameType = typeof(SecureDrivePage);
+                    SubPageFrameType = await GetSecureDrivePageType();
                     break;
                 case 1:
                     SubPageFrameType = typeof(SecureFlashPage);
@@ -63,6 +65,22 @@ namespace GarneTo.SecureStorageGadget.Pages
                 default:
                     break;
             }
+        }
+
+        public override void OnMediatorNotify(string message, object args)
+        {
+            if (message == "CreateDrive")
+            {
+                SubPageFrameType = typeof(SecureDriveManagePage);
+            }
+        }
+
+        /// <summary>
+        /// The Secure Drive tab manages a created drive, and creates one otherwise.
+        /// </summary>
+        private async Task<Type> GetSecureDrivePageType()
+        {
+            return await SecureDriveService.Instance.IsSecureDriveCreated() ? typeof(SecureDriveManagePage) : typeof(SecureDrivePage);
         }
     }
 }

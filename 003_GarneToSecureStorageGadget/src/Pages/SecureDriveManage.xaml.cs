@@ -82,7 +82,7 @@ namespace GarneTo.SecureStorageGadget.Pages
         public async void OnAttachButtonClicked(object sender, RoutedEventArgs e)
         {
             Button button = sender as Button;
-            if (!await SecureDriveService.Instance.IsSecureDriveCreated())
+            if (await SecureDriveService.Instance.IsSecureDriveCreated())
             {
                 if (await SecureDriveService.Instance.AttachSecureDrive(_authPassword))
                 {

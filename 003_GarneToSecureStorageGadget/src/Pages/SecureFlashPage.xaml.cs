@@ -72,6 +72,7 @@ namespace GarneTo.SecureStorageGadget.Pages
         public async void OnCreateButtonClicked(object sender, RoutedEventArgs e)
         {
             await SingletonBase<AwarenessUiService>.Instance.LoadingMaskShow();
+            await SingletonBase<SecureFlashService>.Instance.CreateSecureFlash(_selectedUsbDrive);
             await SingletonBase<AwarenessUiService>.Instance.LoadingMaskHide();
         }
 
