@@ -42,6 +42,8 @@ namespace GarneTo.Stubs
                 case "AddFilesToList":
                     lock (_shredFiles)
                     {
+                        // A path that is waiting or being shredded is not queued twice; an
+                        // earlier entry in any other state gives way to the new one.
                         foreach (var path in request.Elements("F").Select(f => (string)f.Element("P")).Where(p => p != null))
                         {
                             if (_shredFiles.Any(f => f.Path == path && (f.State == Waiting || f.State == Deleting))) continue;
