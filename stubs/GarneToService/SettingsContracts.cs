@@ -47,9 +47,7 @@ namespace GarneTo.Stubs
                 case "GetLockUsb":
                     return Reply(request, true, new XElement("V", _settings.UsbLock));
                 case "SetLockUsb":
-                    bool isValid = int.TryParse((string)request.Element("TYPE"), out int type) && type >= 0 && type <= 2;
-                    if (isValid) _settings.UsbLock = type;
-                    return Reply(request, isValid);
+                    return SetNumber(request, "TYPE", 2, value => _settings.UsbLock = value);
                 case "GetLockDvdrom":
                     return Reply(request, true, new XElement("V", _settings.IsDvdLocked ? "Locked" : "Unlocked"));
                 case "SetLockDvdrom":
@@ -65,9 +63,7 @@ namespace GarneTo.Stubs
                 case "GetLockScreen":
                     return Reply(request, true, new XElement("V", _settings.LockScreenMinutes));
                 case "SetLockScreen":
-                    bool isValid = int.TryParse((string)request.Element("TO"), out int minutes) && minutes >= 0;
-                    if (isValid) _settings.LockScreenMinutes = minutes;
-                    return Reply(request, isValid);
+                    return SetNumber(request, "TO", int.MaxValue, value => _settings.LockScreenMinutes = value);
                 case "GetRegedit":
                     return Reply(request, true, new XElement("V", _settings.IsRegeditDisabled ? "True" : "False"));
                 case "SetRegedit":
@@ -78,6 +74,16 @@ namespace GarneTo.Stubs
                     return SetFlag(request, "BAN", value => _settings.IsChangeTimeDisabled = value);
             }
             return null;
+        }
+
+        /// <summary>
+        /// Sets a number from a child holding 0 to max; anything else is refused.
+        /// </summary>
+        private static XElement SetNumber(XElement request, string child, int max, Action<int> set)
+        {
+            bool isValid = int.TryParse((string)request.Element(child), out int value) && value >= 0 && value <= max;
+            if (isValid) set(value);
+            return Reply(request, isValid);
         }
 
         /// <summary>
