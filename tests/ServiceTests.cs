@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Threading.Tasks;
 using GarneTo.BootLogoGadget.Service;
 using GarneTo.FileShredderGadget;
@@ -47,32 +46,41 @@ namespace GarneTo.Tests
         }
 
         [Fact]
-        public async Task ShredsFilesOnDiskAndReportsProgress()
+        public async Task ShredsFilesOnDiskAndReportsEachEndState()
         {
             var service = new GarneToService();
             // As FileShredderGadget.OnNotify does.
             FileShredderService.Instance.Init(Join.Node(service, "FileShredder", FileShredderService.Instance.DeleteTaskReportHandler));
-            int reports = 0;
-            EventHandler onReported = (s, e) => Interlocked.Increment(ref reports);
-            FileShredderService.Instance.DeleteTaskReported += onReported;
 
             string folder = Join.TempFolder();
             string big = Path.Combine(folder, "big.bin"), small = Path.Combine(folder, "small.txt"), missing = Path.Combine(folder, "missing.txt");
             File.WriteAllBytes(big, new byte[32 * 1024 * 1024]);
             File.WriteAllText(small, "secret");
+            var items = new[] { big, small, missing }.Select(p => new DelFileItem(Path.GetFileName(p), p, DelFileState.Waiting)).ToList();
+
+            // As MainPageViewModel.OnDeleteTaskReport does: the items change only when the service reports.
+            EventHandler onReported = async (s, e) =>
+            {
+                foreach (var updateItem in await FileShredderService.Instance.GetDeletingFileList())
+                {
+                    var item = items.SingleOrDefault(x => x.Path == updateItem.Path);
+                    if (item != null && item.State != updateItem.State) item.State = updateItem.State;
+                }
+            };
+            FileShredderService.Instance.DeleteTaskReported += onReported;
             try
             {
-                await FileShredderService.Instance.AddFilesToList(new[] { big, small, missing }
-                    .Select(p => new DelFileItem(Path.GetFileName(p), p, DelFileState.Waiting)).ToList());
-                var files = (await WaitUntilShredded()).ToDictionary(f => f.Path);
+                await FileShredderService.Instance.AddFilesToList(items);
+                for (int i = 0; items.Any(f => f.State == DelFileState.Waiting || f.State == DelFileState.Deleting); i++)
+                {
+                    if (i == 600) throw new TimeoutException("the items still say " + string.Join(", ", items.Select(f => f.State)));
+                    await Task.Delay(50);
+                }
 
-                Assert.Equal(DelFileState.Completed, files[big].State);
-                Assert.Equal(DelFileState.Completed, files[small].State);
-                Assert.Equal(DelFileState.NotFound, files[missing].State);
-                Assert.Equal("Shredded", files[small].StateText);
-                Assert.Equal("File not found", files[missing].StateText);
+                Assert.Equal(new[] { DelFileState.Completed, DelFileState.Completed, DelFileState.NotFound }, items.Select(f => f.State));
+                Assert.Equal("Shredded", items[1].StateText);
+                Assert.Equal("File not found", items[2].StateText);
                 Assert.Empty(Directory.GetFiles(folder));
-                Assert.True(reports > 0);
             }
             finally
             {

@@ -1,7 +1,8 @@
 /*
  * STAND-IN for the GarneTo system service (see GarneToService.cs): the FileShredder contract. It
  * really overwrites each queued file with random bytes on a background task, reporting progress to
- * the FileShredder node, then deletes it; and it really empties the recycle-bin folder.
+ * the FileShredder node, then deletes it and reports its end state; and it really empties the
+ * recycle-bin folder.
  */
 using System;
 using System.Collections.Generic;
@@ -119,7 +120,15 @@ namespace GarneTo.Stubs
                 {
                     if (file.State == Deleting) file.State = state;
                 }
+                // The page refreshes only on a report, so the end state is reported too.
+                ReportProgress(file, 100);
             }
+        }
+
+        private void ReportProgress(ShredFile file, long ratio)
+        {
+            Notify("FileShredder", new XElement("DeleteTaskReport", new XElement("F",
+                new XElement("P", file.Path), new XElement("R", ratio))));
         }
 
         private int Shred(ShredFile file)
@@ -139,8 +148,7 @@ namespace GarneTo.Stubs
                         RandomNumberGenerator.Fill(buffer.AsSpan(0, count));
                         stream.Write(buffer, 0, count);
                         written += count;
-                        Notify("FileShredder", new XElement("DeleteTaskReport", new XElement("F",
-                            new XElement("P", file.Path), new XElement("R", length == 0 ? 100 : written * 100 / length))));
+                        ReportProgress(file, length == 0 ? 100 : written * 100 / length);
                     }
                     while (written < length);
                     stream.Flush(true);
