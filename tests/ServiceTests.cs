@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using GarneTo.BootLogoGadget.Service;
 using GarneTo.FileShredderGadget;
@@ -91,16 +92,22 @@ namespace GarneTo.Tests
         [Fact]
         public async Task ACancelledFileIsKept()
         {
-            FileShredderService.Instance.Init(Join.Node(new GarneToService(), "FileShredder"));
+            var service = new GarneToService();
+            FileShredderService.Instance.Init(Join.Node(service, "FileShredder"));
             string folder = Join.TempFolder();
             string big = Path.Combine(folder, "big.bin"), kept = Path.Combine(folder, "kept.txt");
             File.WriteAllBytes(big, new byte[32 * 1024 * 1024]);
             File.WriteAllText(kept, "keep me");
             var keptItem = new DelFileItem("kept.txt", kept, DelFileState.Waiting);
 
-            // The big file is shredded first, so the second one is still waiting when cancelled.
+            // The service reports the big file's first chunk on its shredding thread, and waits
+            // there until the cancel is answered: the second file is still waiting when cancelled.
+            int reports = 0;
+            service.Notified += (contractName, notification) =>
+            {
+                if (Interlocked.Increment(ref reports) == 1) FileShredderService.Instance.CancelFileFromList(keptItem).GetAwaiter().GetResult();
+            };
             await FileShredderService.Instance.AddFilesToList(new List<DelFileItem> { new DelFileItem("big.bin", big, DelFileState.Waiting), keptItem });
-            await FileShredderService.Instance.CancelFileFromList(keptItem);
             var states = (await WaitUntilShredded()).ToDictionary(f => f.Path, f => f.State);
 
             Assert.Equal(DelFileState.Cancel, states[kept]);
