@@ -101,7 +101,7 @@ namespace GarneTo.SecurityGuardGadget.Pages
             // [잠금화면] 정책 설정 조회
             int lockTime = await SystemRestrictionSetting.Instance.GetLockScreenPolicy();
 
-            // 잠금화면 정책설정의 시간값과 일치하는 잠금화면 시간 설정 UI의 항목을 선택
+            // 잠금화면 정책설정의 시간값과 일치하는 잠금화면 시간 설정 UI의 항목을 선택 (목록에 없는 시간이면 첫 항목)
             if (lockTime == 0)
             {
                 LockScreenTimeSelection = 0;
@@ -109,7 +109,7 @@ namespace GarneTo.SecurityGuardGadget.Pages
             }
             else
             {
-                LockScreenTimeSelection = _lockScreenTimes.IndexOf(lockTime);
+                LockScreenTimeSelection = Math.Max(0, _lockScreenTimes.IndexOf(lockTime));
                 IsSetLockScreen = true;
             }
 
