@@ -5,8 +5,10 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using GarneTo.BootLogoGadget.Service;
+using GarneTo.Common;
 using GarneTo.FileShredderGadget;
 using GarneTo.FileShredderGadget.Service;
+using GarneTo.GadgetHost;
 using GarneTo.SecureStorageGadget.Service;
 using GarneTo.SecurityGuardGadget.Service;
 using GarneTo.Stubs;
@@ -255,13 +257,53 @@ namespace GarneTo.Tests
             Assert.Equal("Restore point 1", first.Description);
 
             await SystemRestrictionSetting.Instance.SetRegistryEditorPolicy(true);
-            await manager.ExecuteSystemRestoreBySeqNum(first.SeqNumber);
+            Assert.True(await manager.ExecuteSystemRestoreBySeqNum(first.SeqNumber));
             Assert.Equal(UsbStoragePermission.ReadOnly, await DeviceLockController.Instance.GetLockUsbStorageSetting());
             Assert.Equal(0, await SystemRestrictionSetting.Instance.GetLockScreenPolicy());
             Assert.False(await SystemRestrictionSetting.Instance.GetRegistryEditorPolicy());
 
             await manager.DeleteRestorePointBySeqNum(first.SeqNumber);
             Assert.Equal("2", Assert.Single(await manager.GetRestorePoints()).SeqNumber);
+            // A restore that the service rejects reads as failed.
+            Assert.False(await manager.ExecuteSystemRestoreBySeqNum(first.SeqNumber));
+        }
+
+        /// <summary>
+        /// Another party deletes restore point 1 once the count is answered, so the last index that
+        /// the manager asks for answers Invalid Params.
+        /// </summary>
+        private class DeleteAfterCountMatrix : IMatrix
+        {
+            private readonly GarneToService _service;
+            private readonly Matrix _matrix;
+
+            public DeleteAfterCountMatrix(GarneToService service)
+            {
+                _service = service;
+                _matrix = new Matrix(service);
+            }
+
+            public void RegisterNode(MatrixNode node) => _matrix.RegisterNode(node);
+
+            public async Task<string> Request(string contractName, string request)
+            {
+                string reply = await _matrix.Request(contractName, request);
+                if (request.Contains("GetRestorePointCount")) _service.Handle(contractName, "<DeleteRestorePoint>1</DeleteRestorePoint>");
+                return reply;
+            }
+        }
+
+        [Fact]
+        public async Task ListsThePointsThatStillAnswer()
+        {
+            var service = new GarneToService();
+            var node = Join.Node(service, "SystemBacktrack");
+            RestorePointManager.Instance.Init(node);
+            Assert.True(await RestorePointManager.Instance.CreateRestorePoint());
+            Assert.True(await RestorePointManager.Instance.CreateRestorePoint());
+            node.SetMatrixService(new DeleteAfterCountMatrix(service));
+
+            Assert.Equal("2", Assert.Single(await RestorePointManager.Instance.GetRestorePoints()).SeqNumber);
         }
 
         [Fact]

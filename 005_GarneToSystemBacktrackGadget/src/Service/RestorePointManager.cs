@@ -30,10 +30,13 @@ namespace GarneTo.SystemBacktrackGadget.Service
 
             for (int i = 0; i < restorePointCount; i++)
             {
-                // 각 복원지점 정보 요청.
+                // 각 복원지점 정보 요청 (응답이 잘못된 복원지점은 건너뜀).
                 RestorePointItem rPoint = await GetRestorePointByOrder(i);
 
-                restorePointList.Add(rPoint);
+                if (rPoint != null)
+                {
+                    restorePointList.Add(rPoint);
+                }
             }
 
             // 내림차순 정렬.
@@ -114,7 +117,7 @@ namespace GarneTo.SystemBacktrackGadget.Service
         }
 
         // 복원지점으로 시스템 복원.
-        public async Task ExecuteSystemRestoreBySeqNum(string seqNumber)
+        public async Task<bool> ExecuteSystemRestoreBySeqNum(string seqNumber)
         {
             XmlDocument xmlRequest = new XmlDocument();
             XmlElement element = xmlRequest.CreateElement("ExecuteSystemRestore");
@@ -125,11 +128,11 @@ namespace GarneTo.SystemBacktrackGadget.Service
 
             xmlRequest.LoadXml(reply);
 
-            ParseReply(xmlRequest, element.NodeName);
+            return ParseReply(xmlRequest, element.NodeName);
         }
 
         // 복원지점 삭제.
-        public async Task DeleteRestorePointBySeqNum(string seqNumber)
+        public async Task<bool> DeleteRestorePointBySeqNum(string seqNumber)
         {
             XmlDocument xmlRequest = new XmlDocument();
             XmlElement element = xmlRequest.CreateElement("DeleteRestorePoint");
@@ -140,7 +143,7 @@ namespace GarneTo.SystemBacktrackGadget.Service
 
             xmlRequest.LoadXml(reply);
 
-            ParseReply(xmlRequest, element.NodeName);
+            return ParseReply(xmlRequest, element.NodeName);
         }
 
         // 응답 해석기.
