@@ -35,7 +35,7 @@ namespace GarneTo.BootLogoGadget.Controls
             set => FileSelectingBtn.Command = value;
         }
         public static readonly DependencyProperty CommandProperty =
-            DependencyProperty.Register("Command", typeof(ICommand), typeof(OpenImageBox), new PropertyMetadata("Command property"));
+            DependencyProperty.Register("Command", typeof(ICommand), typeof(OpenImageBox), new PropertyMetadata(null));
 
         public ImageSource Source
         {
@@ -53,7 +53,7 @@ namespace GarneTo.BootLogoGadget.Controls
         }
 
         public static readonly DependencyProperty SourceProperty =
-            DependencyProperty.Register("Source", typeof(ImageSource), typeof(OpenImageBox), new PropertyMetadata("Source property"));
+            DependencyProperty.Register("Source", typeof(ImageSource), typeof(OpenImageBox), new PropertyMetadata(null));
 
         public OpenImageBox()
         {

@@ -197,6 +197,10 @@ namespace GarneTo.BootLogoGadget.Pages
                     HasLogo = true;
                     IsReadyToExecute = !string.IsNullOrEmpty(BiosPath);
                 }
+                catch (Exception)
+                {
+                    // A file that does not decode as a bitmap leaves the earlier choice as it was.
+                }
                 finally
                 {
                     // The decoded SoftwareBitmap holds its pixels in memory, so closing the file
