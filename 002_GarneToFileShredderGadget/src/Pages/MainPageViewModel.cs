@@ -150,6 +150,12 @@ namespace GarneTo.FileShredderGadget.Pages
                     }
                 }
             }
+
+            // 全ての削除が終わったら、ファイルを追加できるようにする
+            if (deletingFileList.All(x => x.State != DelFileState.Waiting && x.State != DelFileState.Deleting))
+            {
+                IsAddButtonEnabled = true;
+            }
         }
 
         /// <summary>
@@ -170,11 +176,11 @@ namespace GarneTo.FileShredderGadget.Pages
                     var name = item.Name;
                     var path = item.Path;
 
-                    // 権限取得
-                    StorageApplicationPermissions.FutureAccessList.Add(item);
+                    // 権限取得 (リストの位置ごとに置き換えるので、使い終わった権限は溜まらない)
+                    StorageApplicationPermissions.FutureAccessList.AddOrReplace("DelFile" + DelFiles.Count, item);
 
                     // 同じパスの物が登録されていない場合
-                    if (DelFiles.FirstOrDefault(x => x.Path.GetHashCode() == path.GetHashCode()) is null)
+                    if (DelFiles.FirstOrDefault(x => x.Path == path) is null)
                     {
                         var dfi = new DelFileItem(name: name,
                                                   path: path,
@@ -214,11 +220,11 @@ namespace GarneTo.FileShredderGadget.Pages
                     var path = item.Path;
                     var at = item.Attributes;
 
-                    // 権限取得
-                    StorageApplicationPermissions.FutureAccessList.Add(item);
+                    // 権限取得 (リストの位置ごとに置き換えるので、使い終わった権限は溜まらない)
+                    StorageApplicationPermissions.FutureAccessList.AddOrReplace("DelFile" + DelFiles.Count, item);
 
                     // 同じパスの物が登録されていない場合
-                    if (DelFiles.FirstOrDefault(x => x.Path.GetHashCode() == path.GetHashCode()) is null)
+                    if (DelFiles.FirstOrDefault(x => x.Path == path) is null)
                     {
                         var dfi = new DelFileItem(name: name,
                                                   path: path,

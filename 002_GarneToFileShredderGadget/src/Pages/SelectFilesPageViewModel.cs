@@ -48,8 +48,12 @@ namespace GarneTo.FileShredderGadget.Pages
                 var filePath = file.Path;
 
                 var thum = new BitmapImage();
-                thum.SetSource(await file.GetScaledImageAsThumbnailAsync(Windows.Storage.FileProperties.ThumbnailMode.SingleItem, 30, Windows.Storage.FileProperties.ThumbnailOptions.UseCurrentScale));
-                StorageApplicationPermissions.FutureAccessList.Add(file);
+                using (var thumbnail = await file.GetScaledImageAsThumbnailAsync(Windows.Storage.FileProperties.ThumbnailMode.SingleItem, 30, Windows.Storage.FileProperties.ThumbnailOptions.UseCurrentScale))
+                {
+                    thum.SetSource(thumbnail);
+                }
+                // One access entry per list position, replaced on the next pick, so that used ones do not pile up.
+                StorageApplicationPermissions.FutureAccessList.AddOrReplace("DelFile" + ToBeDestroyedFiles.Count, file);
 
                 ToBeDestroyedFiles.Add(new DelFileItem(fileName, filePath, DelFileState.Waiting));
                 UpdateFileList();
@@ -82,14 +86,20 @@ namespace GarneTo.FileShredderGadget.Pages
 
                     if ((item.Attributes & FileAttributes.Directory) == FileAttributes.Directory)
                     {
-                        thum.SetSource(await (item as StorageFolder).GetThumbnailAsync(Windows.Storage.FileProperties.ThumbnailMode.PicturesView, 30));
+                        using (var thumbnail = await (item as StorageFolder).GetThumbnailAsync(Windows.Storage.FileProperties.ThumbnailMode.PicturesView, 30))
+                        {
+                            thum.SetSource(thumbnail);
+                        }
                     }
                     else
                     {
-                        thum.SetSource(await (item as StorageFile).GetScaledImageAsThumbnailAsync(Windows.Storage.FileProperties.ThumbnailMode.SingleItem, 30, Windows.Storage.FileProperties.ThumbnailOptions.UseCurrentScale));
+                        using (var thumbnail = await (item as StorageFile).GetScaledImageAsThumbnailAsync(Windows.Storage.FileProperties.ThumbnailMode.SingleItem, 30, Windows.Storage.FileProperties.ThumbnailOptions.UseCurrentScale))
+                        {
+                            thum.SetSource(thumbnail);
+                        }
                     }
 
-                    StorageApplicationPermissions.FutureAccessList.Add(item);
+                    StorageApplicationPermissions.FutureAccessList.AddOrReplace("DelFile" + ToBeDestroyedFiles.Count, item);
 
                     ToBeDestroyedFiles.Add(new DelFileItem(fileName, filePath, DelFileState.Waiting));
                     UpdateFileList();

@@ -27,6 +27,12 @@ namespace GarneTo.FileShredderGadget.Pages
             this.dataContext.OnPageLoaded(sender, e);
         }
 
+        // A page is made anew for each navigation: this one no longer hears the reports.
+        protected override void OnNavigatedFrom(NavigationEventArgs e)
+        {
+            SingletonBase<FileShredderService>.Instance.DeleteTaskReported -= this.dataContext.OnDeleteTaskReport;
+        }
+
         public async void OnItemCancelButtonClicked(object sender, RoutedEventArgs e)
         {
             DelFileItem item = (sender as FrameworkElement).DataContext as DelFileItem;
