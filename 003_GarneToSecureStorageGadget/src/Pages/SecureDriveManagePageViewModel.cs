@@ -123,17 +123,4 @@ namespace GarneTo.SecureStorageGadget.Pages
         }
 
     }
-
-    public sealed partial class SecureDrivePage : Page
-    {
-        public SecureDrivePage()
-        {
-            this.InitializeComponent();
-        }
-
-        private void SecureDrivePage_Loaded(object sender, RoutedEventArgs e)
-        {
-            dataContext.OnPageLoaded(sender, e);
-        }
-    }
 }
