@@ -2,7 +2,7 @@
  * STAND-IN for the WinRT namespace Windows.Data.Xml.Dom, which only Windows has, for the test build
  * alone (Windows builds use the real one). It holds the members that the gadgets' services call and
  * hands them on to System.Xml. The first child of a document that is an element comes back as an
- * XmlElement, as on Windows, so the services' casts hold.
+ * XmlElement, as on Windows.
  */
 using System.Collections;
 using System.Collections.Generic;

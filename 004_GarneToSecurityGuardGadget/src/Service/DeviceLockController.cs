@@ -33,7 +33,7 @@ namespace GarneTo.SecurityGuardGadget.Service
 
             if (!ParseReply(xmlReq, reqNode.NodeName)) return UsbStoragePermission.Unknown;
 
-            int.TryParse(((IXmlNodeSerializer)((IXmlNodeSelector)xmlReq.FirstChild).SelectSingleNode("V")).InnerText, out value);
+            int.TryParse(xmlReq.FirstChild.SelectSingleNode("V").InnerText, out value);
             return (UsbStoragePermission)value;
         }
 
@@ -50,7 +50,7 @@ namespace GarneTo.SecurityGuardGadget.Service
 
             if (false == ParseReply(xmlReq, reqNode.NodeName)) return blRet;
 
-            if (((IXmlNodeSerializer)((IXmlNodeSelector)xmlReq.FirstChild).SelectSingleNode("V")).InnerText == "Locked")
+            if (xmlReq.FirstChild.SelectSingleNode("V").InnerText == "Locked")
             {
                 blRet = true;
             }
@@ -64,7 +64,7 @@ namespace GarneTo.SecurityGuardGadget.Service
             var reqNode = xmlReq.CreateElement("SetLockUsb");
 
             var elemV = xmlReq.CreateElement("TYPE");
-            elemV.InnerText = string.Format($"{(int)permission}");
+            elemV.InnerText = $"{(int)permission}";
             reqNode.AppendChild(elemV);
 
             //送信
@@ -111,14 +111,14 @@ namespace GarneTo.SecurityGuardGadget.Service
             var strSubject = nodeRoot.NodeName;
             if (strSubject == reqSubject)
             {
-                var xnRet = ((IXmlNodeSelector)nodeRoot).SelectSingleNode("Ret");
+                var xnRet = nodeRoot.SelectSingleNode("Ret");
                 if (null == xnRet)
                 {
                     //処理失敗
                     return false;
                 }
 
-                var value = ((IXmlNodeSerializer)xnRet).InnerText;
+                var value = xnRet.InnerText;
                 if (value == "Ok")
                 {
                     //処理成功

@@ -25,12 +25,11 @@ namespace GarneTo.SecurityGuardGadget.Service
             XmlDocument reqDoc = new XmlDocument();
             XmlElement subRoot = reqDoc.CreateElement("GetLockScreen");
             string replyStr = await _matrixNode.Request(subRoot.GetXml());
-            XmlDocument exchangedDoc = reqDoc;
-            exchangedDoc.LoadXml(replyStr);
+            reqDoc.LoadXml(replyStr);
 
-            if (ParseReply(exchangedDoc, subRoot.NodeName))
+            if (ParseReply(reqDoc, subRoot.NodeName))
             {
-                int.TryParse(((XmlElement)exchangedDoc.FirstChild).SelectSingleNode("V").InnerText, out time);
+                int.TryParse(reqDoc.FirstChild.SelectSingleNode("V").InnerText, out time);
             }
             return time;
         }
@@ -41,12 +40,11 @@ namespace GarneTo.SecurityGuardGadget.Service
             XmlDocument reqDoc = new XmlDocument();
             XmlElement subRoot = reqDoc.CreateElement("GetRegedit");
             string replyStr = await _matrixNode.Request(subRoot.GetXml());
-            XmlDocument exchangedDoc = reqDoc;
-            exchangedDoc.LoadXml(replyStr);
+            reqDoc.LoadXml(replyStr);
 
-            if (ParseReply(exchangedDoc, subRoot.NodeName))
+            if (ParseReply(reqDoc, subRoot.NodeName))
             {
-                if (((XmlElement)exchangedDoc.FirstChild).SelectSingleNode("V").InnerText == "True")
+                if (reqDoc.FirstChild.SelectSingleNode("V").InnerText == "True")
                 {
                     disabled = true;
                 }
@@ -60,12 +58,11 @@ namespace GarneTo.SecurityGuardGadget.Service
             XmlDocument reqDoc = new XmlDocument();
             XmlElement subRoot = reqDoc.CreateElement("GetChangeTime");
             string replyStr = await _matrixNode.Request(subRoot.GetXml());
-            XmlDocument exchangedDoc = reqDoc;
-            exchangedDoc.LoadXml(replyStr);
+            reqDoc.LoadXml(replyStr);
 
-            if (ParseReply(exchangedDoc, subRoot.NodeName))
+            if (ParseReply(reqDoc, subRoot.NodeName))
             {
-                if (((XmlElement)exchangedDoc.FirstChild).SelectSingleNode("V").InnerText == "True")
+                if (reqDoc.FirstChild.SelectSingleNode("V").InnerText == "True")
                 {
                     disabled = true;
                 }
@@ -77,15 +74,14 @@ namespace GarneTo.SecurityGuardGadget.Service
         {
             XmlDocument reqDoc = new XmlDocument();
             XmlElement subRoot = reqDoc.CreateElement("SetLockScreen");
-            XmlElement criticalWordElement = reqDoc.CreateElement("TO");
-            criticalWordElement.InnerText = $"{lockTimeMinute}";
-            subRoot.AppendChild(criticalWordElement);
+            XmlElement valueElement = reqDoc.CreateElement("TO");
+            valueElement.InnerText = $"{lockTimeMinute}";
+            subRoot.AppendChild(valueElement);
 
             string replyStr = await _matrixNode.Request(subRoot.GetXml());
-            XmlDocument exchangedDoc = reqDoc;
-            exchangedDoc.LoadXml(replyStr);
+            reqDoc.LoadXml(replyStr);
 
-            if (ParseReply(exchangedDoc, subRoot.NodeName))
+            if (ParseReply(reqDoc, subRoot.NodeName))
             {
                 return true;
             }
@@ -97,15 +93,14 @@ namespace GarneTo.SecurityGuardGadget.Service
         {
             XmlDocument reqDoc = new XmlDocument();
             XmlElement subRoot = reqDoc.CreateElement("SetRegedit");
-            XmlElement criticalWordElement = reqDoc.CreateElement("BAN");
-            criticalWordElement.InnerText = $"{(isDisabled == true ? "True" : "False")}";
-            subRoot.AppendChild(criticalWordElement);
+            XmlElement valueElement = reqDoc.CreateElement("BAN");
+            valueElement.InnerText = $"{(isDisabled == true ? "True" : "False")}";
+            subRoot.AppendChild(valueElement);
             
             string replyStr = await _matrixNode.Request(subRoot.GetXml());
-            XmlDocument exchangedDoc = reqDoc;
-            exchangedDoc.LoadXml(replyStr);
+            reqDoc.LoadXml(replyStr);
 
-            if (ParseReply(exchangedDoc, subRoot.NodeName))
+            if (ParseReply(reqDoc, subRoot.NodeName))
             {
                 return true;
             }
@@ -118,15 +113,14 @@ namespace GarneTo.SecurityGuardGadget.Service
             XmlDocument reqDoc = new XmlDocument();
             XmlElement subRoot = reqDoc.CreateElement("SetChangeTime");
  
-            XmlElement criticalWordElement = reqDoc.CreateElement("BAN");
-            criticalWordElement.InnerText = $"{(isDisabled == true ? "True" : "False")}";
-            subRoot.AppendChild(criticalWordElement);
+            XmlElement valueElement = reqDoc.CreateElement("BAN");
+            valueElement.InnerText = $"{(isDisabled == true ? "True" : "False")}";
+            subRoot.AppendChild(valueElement);
 
             string replyStr = await _matrixNode.Request(subRoot.GetXml());
-            XmlDocument exchangedDoc = reqDoc;
-            exchangedDoc.LoadXml(replyStr);
+            reqDoc.LoadXml(replyStr);
 
-            if (ParseReply(exchangedDoc, subRoot.NodeName))
+            if (ParseReply(reqDoc, subRoot.NodeName))
             {
                 return true;
             }
@@ -145,7 +139,7 @@ namespace GarneTo.SecurityGuardGadget.Service
             string subject = root.NodeName;
             if (subject == reqSubject)
             {
-                IXmlNode eleDetail = ((XmlElement)root).SelectSingleNode("Ret");
+                IXmlNode eleDetail = root.SelectSingleNode("Ret");
                 if (eleDetail == null)
                 {
                     return false;
