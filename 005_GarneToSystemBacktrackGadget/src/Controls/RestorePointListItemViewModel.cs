@@ -11,8 +11,6 @@ using System.Windows.Input;
 
 namespace GarneTo.SystemBacktrackGadget.Controls
 {
-    // ICommand 新增：抽象為 RelayCommand
-
     public class RestorePointListItemViewModel
     {
         #region Private Member

@@ -80,7 +80,7 @@ namespace GarneTo.SystemBacktrackGadget.Service
             XmlDocument xmlRequest = new XmlDocument();
             XmlElement element = xmlRequest.CreateElement("GetRestorePointInfo");
 
-            element.InnerText = string.Format($"{order}");
+            element.InnerText = $"{order}";
 
             string reply = await _matrixNode.Request(element.GetXml());
 
@@ -122,7 +122,7 @@ namespace GarneTo.SystemBacktrackGadget.Service
             XmlDocument xmlRequest = new XmlDocument();
             XmlElement element = xmlRequest.CreateElement("ExecuteSystemRestore");
 
-            element.InnerText = string.Format($"{seqNumber}");
+            element.InnerText = seqNumber;
 
             string reply = await _matrixNode.Request(element.GetXml());
 
@@ -137,7 +137,7 @@ namespace GarneTo.SystemBacktrackGadget.Service
             XmlDocument xmlRequest = new XmlDocument();
             XmlElement element = xmlRequest.CreateElement("DeleteRestorePoint");
 
-            element.InnerText = string.Format($"{seqNumber}");
+            element.InnerText = seqNumber;
 
             string reply = await _matrixNode.Request(element.GetXml());
 
