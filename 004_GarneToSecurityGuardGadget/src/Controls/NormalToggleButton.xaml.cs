@@ -35,7 +35,7 @@ namespace GarneTo.SecurityGuardGadget.Controls
         public bool IsChecked
         {
             set => SettingToggleBtn.IsChecked = value;
-            get => (bool)(SettingToggleBtn.IsChecked == true ? SettingToggleBtn.IsChecked : false);
+            get => SettingToggleBtn.IsChecked ?? false;
         }
 
         public static readonly DependencyProperty ClickEventProperty =

@@ -166,20 +166,17 @@ namespace GarneTo.SecurityGuardGadget.Pages
 
             if (isLocked == false)//解除裝置鎖定
             {
-                bool result = await SingletonBase<DeviceLockController>.Instance.SetLockUsbStorageSetting(UsbStoragePermission.AllowReadWrite);
-                isSetSuccess = result;
+                isSetSuccess = await SingletonBase<DeviceLockController>.Instance.SetLockUsbStorageSetting(UsbStoragePermission.AllowReadWrite);
             }
             else
             {
                 if (this.UsbPermissionOption[0].IsChecked == true)
                 {
-                    bool result = await SingletonBase<DeviceLockController>.Instance.SetLockUsbStorageSetting(UsbStoragePermission.DenyReadWrite);
-                    isSetSuccess = result;
+                    isSetSuccess = await SingletonBase<DeviceLockController>.Instance.SetLockUsbStorageSetting(UsbStoragePermission.DenyReadWrite);
                 }
                 else if (this.UsbPermissionOption[1].IsChecked == true)
                 {
-                    bool result = await SingletonBase<DeviceLockController>.Instance.SetLockUsbStorageSetting(UsbStoragePermission.ReadOnly);
-                    isSetSuccess = result;
+                    isSetSuccess = await SingletonBase<DeviceLockController>.Instance.SetLockUsbStorageSetting(UsbStoragePermission.ReadOnly);
                 }
             }
 

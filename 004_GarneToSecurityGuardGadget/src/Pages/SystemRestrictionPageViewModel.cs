@@ -114,8 +114,7 @@ namespace GarneTo.SecurityGuardGadget.Pages
             }
 
             // [변경시간] 정책 설정 조회
-            bool isDisabled = await SystemRestrictionSetting.Instance.GetChangeTimePolicy();
-            IsChangeTimeDisabled = isDisabled;
+            IsChangeTimeDisabled = await SystemRestrictionSetting.Instance.GetChangeTimePolicy();
 
             // [레지스트리 변경] 정책 설정 조회
             IsRegeditDisabled = await SystemRestrictionSetting.Instance.GetRegistryEditorPolicy();
@@ -153,8 +152,8 @@ namespace GarneTo.SecurityGuardGadget.Pages
         public async void OnLockScreenButtonClick()
         {
             bool toIsEnabled = !IsSetLockScreen;
-            var reult = await SetLockScreenPolicy(toIsEnabled);
-            if (reult) // [잠금화면] 설정 성공 시
+            var result = await SetLockScreenPolicy(toIsEnabled);
+            if (result) // [잠금화면] 설정 성공 시
                 IsSetLockScreen = toIsEnabled;
             else
                 IsSetLockScreen = !toIsEnabled;
