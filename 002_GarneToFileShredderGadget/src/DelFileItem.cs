@@ -57,7 +57,7 @@ namespace GarneTo.FileShredderGadget
             this._path = path;
             this._state = state;
 
-            this._removeAction = new RelayCommand(new Action(RemoveDelFileItemAction));
+            this._removeAction = new RelayCommand(RemoveDelFileItemAction);
         }
 
         private void RemoveDelFileItemAction()

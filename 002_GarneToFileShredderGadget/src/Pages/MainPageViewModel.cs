@@ -93,7 +93,7 @@ namespace GarneTo.FileShredderGadget.Pages
         /// <param name="e"></param>
         public async void OnNavigatedTo(NavigationEventArgs e)
         {
-            var deletingFileList = await SingletonBase<FileShredderService>.Instance.GetDeletingFileList();
+            await SingletonBase<FileShredderService>.Instance.GetDeletingFileList();
 
             SingletonBase<FileShredderService>.Instance.DeleteTaskReported += OnDeleteTaskReport;
         }
@@ -218,7 +218,6 @@ namespace GarneTo.FileShredderGadget.Pages
                 {
                     var name = item.Name;
                     var path = item.Path;
-                    var at = item.Attributes;
 
                     // 権限取得 (リストの位置ごとに置き換えるので、使い終わった権限は溜まらない)
                     StorageApplicationPermissions.FutureAccessList.AddOrReplace("DelFile" + DelFiles.Count, item);

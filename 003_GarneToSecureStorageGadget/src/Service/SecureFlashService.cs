@@ -26,7 +26,7 @@ namespace GarneTo.SecureStorageGadget.Service
         public async Task<List<string>> GetUsbDriveList()
         {
             // Request
-            List<string> usbDirveList = new List<string>();
+            List<string> usbDriveList = new List<string>();
             var reqDoc = new XmlDocument();
             XmlElement getDrvLetterElem = reqDoc.CreateElement("GetDriveLetter");
             string reply = await _matrixNode.Request(getDrvLetterElem.GetXml());
@@ -36,11 +36,11 @@ namespace GarneTo.SecureStorageGadget.Service
             {
                 foreach (var driveLetterElem in reqDoc.SelectSingleNode(getDrvLetterElem.NodeName).SelectNodes("D"))
                 {
-                    usbDirveList.Add(driveLetterElem.InnerText);
+                    usbDriveList.Add(driveLetterElem.InnerText);
                 }
             }
 
-            return usbDirveList;
+            return usbDriveList;
         }
 
         /// <summary>
